@@ -152,7 +152,7 @@ public class NGUIWindowManager
 }
 
 /// <summary>
-/// The stock video options window: Apply is enabled by a change, Back closes the window.
+/// The stock video options window: Apply is disabled on opening and once pressed; Back closes the window.
 /// </summary>
 public class XUiC_OptionsVideo : XUiController
 {
