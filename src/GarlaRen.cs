@@ -32,8 +32,17 @@ public class GarlaRen
 		if (!ConfigsLoaded)
 		{
 			ConfigsLoaded = true;
-			LoadVideoOptions();
-			Log.Out("ZALRELIN Video Options Loaded.");
+			try
+			{
+				LoadVideoOptions();
+				Log.Out("ZALRELIN Video Options Loaded.");
+			}
+			catch (Exception e)
+			{
+				// A rejected file stops the load; the options keep the values read so far, and
+				// reading one still works.
+				Log.Out("ZALRELIN Video Options not loaded: " + e.Message);
+			}
 		}
 	}
 
@@ -47,8 +56,8 @@ public class GarlaRen
 
 			if (_parent == null || !_parent.HasElements)
 			{
-				// An empty or childless root is treated as a corrupt file and stops loading,
-				// rather than falling back to defaults.
+				// An empty or childless root is treated as a corrupt file and stops loading; the
+				// options keep their current values.
 				throw new Exception("No element <zalrelin_videooptions> found!");
 			}
 
@@ -159,7 +168,8 @@ public class GarlaRen
 
 	/// <summary>
 	/// Accepts hex with or without a leading #, any other HTML colour string, or comma-separated
-	/// whole-number components for r, g, b and a in order.
+	/// whole-number components from 0 to 255 for r, g, b and a in order; a missing component
+	/// keeps the default's, and parts past the fourth are ignored.
 	/// </summary>
 	private static Color GetColor(string color)
 	{
@@ -168,16 +178,17 @@ public class GarlaRen
 		{
 			if (!ColorUtility.TryParseHtmlString(color, out outColor))
 			{
+				outColor = GarlaRen.VideoOptions.CrosshairColorDefault;
 				if (color.Contains(','))
 				{
 					string[] s = color.Split(',');
-					for (int i = 0; i < s.Length; i++)
+					for (int i = 0; i < s.Length && i < 4; i++)
 					{
 						int k = 0;
 						// Each component must be a whole number; any non-integer part makes the
 						// whole value fall back to the default colour.
 						if (int.TryParse(s[i], out k))
-							outColor[i] = float.Parse(s[i]);
+							outColor[i] = k / 255f;
 						else
 							return GarlaRen.VideoOptions.CrosshairColorDefault;
 					}

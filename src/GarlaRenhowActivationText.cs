@@ -14,12 +14,12 @@ public class GarlaRenhowActivationText
 			Application.SetStackTraceLogType(LogType.Warning, StackTraceLogType.None);
 
 			Harmony harmony = new Harmony(GetType().ToString());
-			harmony.PatchAll(Assembly.GetExecutingAssembly());
+			harmony.CreateClassProcessor(typeof(PatchXUiC_InteractionPromptUpdate)).Patch();
 		}
 	}
 
 	/// <summary>
-	/// Each Init class patches the whole executing assembly under its own Harmony id.
+	/// Each Init class patches only its own patch class, under its own Harmony id.
 	/// </summary>
 	[HarmonyPatch(typeof(XUiC_InteractionPrompt))]
 	[HarmonyPatch("Update")]

@@ -19,7 +19,7 @@ public class GarlaRenhowCrosshair
 			Application.SetStackTraceLogType(LogType.Warning, StackTraceLogType.None);
 
 			Harmony harmony = new Harmony(GetType().ToString());
-			harmony.PatchAll(Assembly.GetExecutingAssembly());
+			harmony.CreateClassProcessor(typeof(PatchEntityPlayerLocalapplyChanges)).Patch();
 		}
 	}
 
@@ -68,15 +68,16 @@ public class GarlaRenhowCrosshair
 						if (GarlaRen.VideoOptions.ShowCrosshair && Event.current.type == EventType.Repaint)
 						{
 							Color originalColor = GarlaRen.VideoOptions.CrosshairColor;
+							Color guiColor = GUI.color;
 							// Keeps the configured RGB but takes transparency from the HUD, so the
 							// chosen colour still fades with the game's crosshair alpha.
 							GUI.color = new Color(originalColor.r, originalColor.g, originalColor.b, _guiInGame.crosshairAlpha);
 							GUI.DrawTexture(new Rect(crosshairPos.x - _guiInGame.CrosshairTexture.width / 2, 
 								crosshairPos.y - _guiInGame.CrosshairTexture.height / 2, 
 								(float)_guiInGame.CrosshairTexture.width, (float)_guiInGame.CrosshairTexture.height), _guiInGame.CrosshairTexture);
-							// Resets GUI.color to the configured colour, not to the colour in
-							// effect before this draw.
-							GUI.color = originalColor;
+							// Restores the GUI colour saved before the draw so later GUI calls are
+							// not tinted.
+							GUI.color = guiColor;
 							return false;
 						}
 						// Falls through to the final return false, so a hidden Plus crosshair

@@ -14,7 +14,7 @@ public class GarlaRenhowOnScreenSettings
 			Application.SetStackTraceLogType(LogType.Warning, StackTraceLogType.None);
 
 			Harmony harmony = new Harmony(GetType().ToString());
-			harmony.PatchAll(Assembly.GetExecutingAssembly());
+			harmony.CreateClassProcessor(typeof(PatchXUiC_OnScreenIconsOnScreenIconUpdate)).Patch();
 		}
 	}
 

@@ -18,7 +18,7 @@ public class ZALRELINVideoOptionHideXPPopup
 			Application.SetStackTraceLogType(LogType.Warning, StackTraceLogType.None);
 
 			Harmony harmony = new Harmony(GetType().ToString());
-			harmony.PatchAll(Assembly.GetExecutingAssembly());
+			harmony.CreateClassProcessor(typeof(PatchXUiC_CollectedItemListAddIconNotification)).Patch();
 		}
 	}
 

@@ -25,7 +25,7 @@ public class GarlaRenTests
 		};
 		foreach (MethodBase method in patched)
 		{
-			Assert.Equal(5, Harmony.GetPatchInfo(method)?.Owners.Count ?? 0);
+			Assert.Equal(1, Harmony.GetPatchInfo(method)?.Owners.Count ?? 0);
 		}
 	}
 
@@ -52,12 +52,17 @@ public class GarlaRenTests
 		Assert.ThrowsAny<Exception>(() => LoadSettings("<config value='true'/>"));
 		Assert.ThrowsAny<Exception>(() => LoadSettings("<config name='ShowCrosshair'/>"));
 		Assert.ThrowsAny<Exception>(() => LoadSettings(""));
+
+		// Loading the options rejects the file but keeps the current values, so a read of an option still works.
+		AccessTools.Field(LoadedMod.GarlaRen, "ConfigsLoaded").SetValue(null, false);
+		AccessTools.Method(LoadedMod.GarlaRen, "LoadConfigs").Invoke(null, null);
+		Assert.Equal(true, LoadedMod.Option("ShowXPPopUp").GetValue(null));
 	}
 
 	[Theory]
 	[InlineData("#0000FF", 0f, 0f, 1f, 1f)]
 	[InlineData("red", 1f, 0f, 0f, 1f)]
-	[InlineData("1,0,1,1", 1f, 0f, 1f, 1f)]
+	[InlineData("255,0,255,255", 1f, 0f, 1f, 1f)]
 	[InlineData("1,0.5,1,1", 1f, 1f, 1f, 1f)]
 	public void SettingsFileReadsAColourAsHexNameOrCommaList(string _value, float _r, float _g, float _b, float _a)
 	{
