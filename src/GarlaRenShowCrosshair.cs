@@ -3,14 +3,14 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-public class GarlaRenhowCrosshair
+public class GarlaRenShowCrosshair
 {
 	private static float CrosshairAlpha(NGuiWdwInGameHUD _guiInGame)
 	{
 		return 1.0f;
 	}
 
-	public class GarlaRenhowCrosshair_Init : IModApi
+	public class GarlaRenShowCrosshair_Init : IModApi
 	{
 		public void InitMod(Mod _modInstance)
 		{
@@ -19,14 +19,14 @@ public class GarlaRenhowCrosshair
 			Application.SetStackTraceLogType(LogType.Warning, StackTraceLogType.None);
 
 			Harmony harmony = new Harmony(GetType().ToString());
-			harmony.CreateClassProcessor(typeof(PatchEntityPlayerLocalapplyChanges)).Patch();
+			harmony.CreateClassProcessor(typeof(PatchEntityPlayerLocalguiDrawCrosshair)).Patch();
 		}
 	}
 
 	[HarmonyPatch(typeof(EntityPlayerLocal))]
 	[HarmonyPatch("guiDrawCrosshair")]
 	[HarmonyPatch(new Type[] { typeof(NGuiWdwInGameHUD), typeof(bool) })]
-	public class PatchEntityPlayerLocalapplyChanges
+	public class PatchEntityPlayerLocalguiDrawCrosshair
     {
 		// Fully replaces the game's crosshair drawing: every path returns false, so the original
 		// method never runs.
@@ -117,8 +117,8 @@ public class GarlaRenhowCrosshair
 							Color red = GarlaRen.VideoOptions.CrosshairColor;
 							// Both outline and fill share one alpha: the constant 1 from
 							// CrosshairAlpha times the weapon's own crosshair fade.
-							bg.a = GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
-							red.a = GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
+							bg.a = GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
+							red.a = GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
 							// Each arm is drawn as three lines: black outlines one pixel either
 							// side of a coloured centre line, so the crosshair stays visible on
 							// bright or dark ground.
@@ -150,7 +150,7 @@ public class GarlaRenhowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color.r, color.g, color.b, GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color.r, color.g, color.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
 							}
 							// Tool icons are a fixed 44-pixel square centred on the crosshair
 							// position.
@@ -172,7 +172,7 @@ public class GarlaRenhowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color2.r, color2.g, color2.b, GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color2.r, color2.g, color2.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairUpgrade);
 							GUI.color = color2;
@@ -190,7 +190,7 @@ public class GarlaRenhowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color3.r, color3.g, color3.b, GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color3.r, color3.g, color3.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairRepair);
 							GUI.color = color3;
@@ -208,7 +208,7 @@ public class GarlaRenhowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color4.r, color4.g, color4.b, GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color4.r, color4.g, color4.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairPowerSource);
 							GUI.color = color4;
@@ -226,7 +226,7 @@ public class GarlaRenhowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color5.r, color5.g, color5.b, GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color5.r, color5.g, color5.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairRepair);
 							GUI.color = color5;
@@ -244,7 +244,7 @@ public class GarlaRenhowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color6.r, color6.g, color6.b, GarlaRenhowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color6.r, color6.g, color6.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairPowerItem);
 							GUI.color = color6;

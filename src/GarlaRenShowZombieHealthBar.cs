@@ -3,9 +3,9 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-public class GarlaRenhowZombieHealthBar
+public class GarlaRenShowZombieHealthBar
 {
-	public class GarlaRenhowZombieHealthBar_Init : IModApi
+	public class GarlaRenShowZombieHealthBar_Init : IModApi
 	{
 		public void InitMod(Mod _modInstance)
 		{

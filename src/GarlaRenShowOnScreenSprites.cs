@@ -3,9 +3,9 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-public class GarlaRenhowOnScreenSettings
+public class GarlaRenShowOnScreenSprites
 {
-	public class GarlaRenhowOnScreenSettings_Init : IModApi
+	public class GarlaRenShowOnScreenSprites_Init : IModApi
 	{
 		public void InitMod(Mod _modInstance)
 		{

@@ -3,9 +3,9 @@ using System;
 using System.Reflection;
 using UnityEngine;
 
-public class GarlaRenhowActivationText
+public class GarlaRenShowActivationText
 {
-	public class GarlaRenhowActivationText_Init : IModApi
+	public class GarlaRenShowActivationText_Init : IModApi
 	{
 		public void InitMod(Mod _modInstance)
 		{
