@@ -56,12 +56,12 @@ public class GarlaRenShowCrosshair
 			// The crosshair type is read before the null check on inventory below, so a null
 			// inventory would fail here first.
 			ItemClass.EnumCrosshairType crosshairType = __instance.inventory.holdingItem.GetCrosshairType(__instance.inventory.holdingItemData);
-			if (!bModalWindowOpen && (object)__instance.inventory != null)
+			if (!bModalWindowOpen && __instance.inventory != null)
 			{
 				Vector2 crosshairPos = __instance.GetCrosshairPosition2D();
 				// Screen-space positions have y growing upward, GUI rects have y growing downward,
 				// so y is flipped against the screen height.
-				crosshairPos.y = (float)Screen.height - crosshairPos.y;
+				crosshairPos.y = Screen.height - crosshairPos.y;
 				switch (crosshairType)
 				{
 					case ItemClass.EnumCrosshairType.Plus:
@@ -74,7 +74,7 @@ public class GarlaRenShowCrosshair
 							GUI.color = new Color(originalColor.r, originalColor.g, originalColor.b, _guiInGame.crosshairAlpha);
 							GUI.DrawTexture(new Rect(crosshairPos.x - _guiInGame.CrosshairTexture.width / 2, 
 								crosshairPos.y - _guiInGame.CrosshairTexture.height / 2, 
-								(float)_guiInGame.CrosshairTexture.width, (float)_guiInGame.CrosshairTexture.height), _guiInGame.CrosshairTexture);
+								_guiInGame.CrosshairTexture.width, _guiInGame.CrosshairTexture.height), _guiInGame.CrosshairTexture);
 							// Restores the GUI colour saved before the draw so later GUI calls are
 							// not tinted.
 							GUI.color = guiColor;
@@ -92,48 +92,48 @@ public class GarlaRenShowCrosshair
 							// The return value is ignored; the gap below is derived from the
 							// spread values instead.
 							__instance.GetCrosshairOpenArea();
-							float num2 = EffectManager.GetValue(PassiveEffects.SpreadDegreesHorizontal, __instance.inventory.holdingItemData.itemValue, 90f, __instance, (Recipe)null, default(FastTags), true, true, true, true, 1, true, false);
+							float gapX = EffectManager.GetValue(PassiveEffects.SpreadDegreesHorizontal, __instance.inventory.holdingItemData.itemValue, 90f, __instance, (Recipe)null, default(FastTags), true, true, true, true, 1, true, false);
 							// Half of the full spread angle gives the distance from the centre to
 							// each arm.
-							num2 *= 0.5f;
+							gapX *= 0.5f;
 							// The cast assumes the first action of the held item is ranged; any
 							// other action type makes this null.
-							num2 *= (((__instance.inventory.holdingItemData.actionData[0] as ItemActionRanged.ItemActionDataRanged).lastAccuracy));
+							gapX *= (__instance.inventory.holdingItemData.actionData[0] as ItemActionRanged.ItemActionDataRanged).lastAccuracy;
 							// Converts degrees to pixels. For example a 1920-pixel screen with a
 							// 75° field of view gives 1920/75 = 25.6, rounded to 26 pixels per
 							// degree; 4° spread times 0.5 times accuracy 1 gives a gap of 52
 							// pixels.
-							num2 *= Mathf.RoundToInt((float)Screen.width / (float)__instance.cameraTransform.GetComponent<Camera>().fieldOfView);
-							float num3 = EffectManager.GetValue(PassiveEffects.SpreadDegreesVertical, __instance.inventory.holdingItemData.itemValue, 90f, __instance, (Recipe)null, default(FastTags), true, true, true, true, 1, true, false);
-							num3 *= 0.5f;
-							num3 *= (((__instance.inventory.holdingItemData.actionData[0] as ItemActionRanged.ItemActionDataRanged).lastAccuracy));
-							num3 *= Mathf.RoundToInt((float)Screen.width / (float)__instance.cameraTransform.GetComponent<Camera>().fieldOfView);
-							int num4 = (int)crosshairPos.x;
-							int num5 = (int)crosshairPos.y;
+							gapX *= Mathf.RoundToInt(Screen.width / __instance.cameraTransform.GetComponent<Camera>().fieldOfView);
+							float gapY = EffectManager.GetValue(PassiveEffects.SpreadDegreesVertical, __instance.inventory.holdingItemData.itemValue, 90f, __instance, (Recipe)null, default(FastTags), true, true, true, true, 1, true, false);
+							gapY *= 0.5f;
+							gapY *= (__instance.inventory.holdingItemData.actionData[0] as ItemActionRanged.ItemActionDataRanged).lastAccuracy;
+							gapY *= Mathf.RoundToInt(Screen.width / __instance.cameraTransform.GetComponent<Camera>().fieldOfView);
+							int centerX = (int)crosshairPos.x;
+							int centerY = (int)crosshairPos.y;
 							// Each of the four arms is 18 pixels long, measured outward from the
 							// spread gap.
-							int num6 = 18;
+							int armLength = 18;
 							Color bg = Color.black;
-							Color red = GarlaRen.VideoOptions.CrosshairColor;
+							Color crosshairColor = GarlaRen.VideoOptions.CrosshairColor;
 							// Both outline and fill share one alpha: the constant 1 from
 							// CrosshairAlpha times the weapon's own crosshair fade.
-							bg.a = GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
-							red.a = GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
+							bg.a = CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
+							crosshairColor.a = CrosshairAlpha(_guiInGame) * __instance.weaponCrossHairAlpha;
 							// Each arm is drawn as three lines: black outlines one pixel either
 							// side of a coloured centre line, so the crosshair stays visible on
 							// bright or dark ground.
-							GUIUtils.DrawLine(new Vector2((float)(num4 - num2), (float)(num5 + 1)), new Vector2((float)(num4 - (num2 + (float)num6)), (float)(num5 + 1)), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 + num2), (float)(num5 + 1)), new Vector2((float)(num4 + num2 + (float)num6), (float)(num5 + 1)), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 + 1), (float)num5 - num3), new Vector2((float)(num4 + 1), (float)num5 - (num3 + (float)num6)), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 + 1), (float)num5 + num3), new Vector2((float)(num4 + 1), (float)num5 + num3 + (float)num6), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 + num2), (float)num5), new Vector2((float)(num4 + num2 + (float)num6), (float)num5), red);
-							GUIUtils.DrawLine(new Vector2((float)num4, (float)num5 - num3), new Vector2((float)num4, (float)num5 - (num3 + (float)num6)), red);
-							GUIUtils.DrawLine(new Vector2((float)(num4 - num2), (float)num5), new Vector2((float)(num4 - (num2 + (float)num6)), (float)num5), red);
-							GUIUtils.DrawLine(new Vector2((float)num4, (float)num5 + num3), new Vector2((float)num4, (float)num5 + num3 + (float)num6), red);
-							GUIUtils.DrawLine(new Vector2((float)(num4 - num2), (float)(num5 - 1)), new Vector2((float)(num4 - (num2 + (float)num6)), (float)(num5 - 1)), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 + num2), (float)(num5 - 1)), new Vector2((float)(num4 + num2 + (float)num6), (float)(num5 - 1)), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 - 1), (float)num5 - num3), new Vector2((float)(num4 - 1), (float)num5 - (num3 + (float)num6)), bg);
-							GUIUtils.DrawLine(new Vector2((float)(num4 - 1), (float)num5 + num3), new Vector2((float)(num4 - 1), (float)num5 + num3 + (float)num6), bg);
+							GUIUtils.DrawLine(new Vector2(centerX - gapX, centerY + 1), new Vector2(centerX - (gapX + armLength), centerY + 1), bg);
+							GUIUtils.DrawLine(new Vector2(centerX + gapX, centerY + 1), new Vector2(centerX + gapX + armLength, centerY + 1), bg);
+							GUIUtils.DrawLine(new Vector2(centerX + 1, centerY - gapY), new Vector2(centerX + 1, centerY - (gapY + armLength)), bg);
+							GUIUtils.DrawLine(new Vector2(centerX + 1, centerY + gapY), new Vector2(centerX + 1, centerY + gapY + armLength), bg);
+							GUIUtils.DrawLine(new Vector2(centerX + gapX, centerY), new Vector2(centerX + gapX + armLength, centerY), crosshairColor);
+							GUIUtils.DrawLine(new Vector2(centerX, centerY - gapY), new Vector2(centerX, centerY - (gapY + armLength)), crosshairColor);
+							GUIUtils.DrawLine(new Vector2(centerX - gapX, centerY), new Vector2(centerX - (gapX + armLength), centerY), crosshairColor);
+							GUIUtils.DrawLine(new Vector2(centerX, centerY + gapY), new Vector2(centerX, centerY + gapY + armLength), crosshairColor);
+							GUIUtils.DrawLine(new Vector2(centerX - gapX, centerY - 1), new Vector2(centerX - (gapX + armLength), centerY - 1), bg);
+							GUIUtils.DrawLine(new Vector2(centerX + gapX, centerY - 1), new Vector2(centerX + gapX + armLength, centerY - 1), bg);
+							GUIUtils.DrawLine(new Vector2(centerX - 1, centerY - gapY), new Vector2(centerX - 1, centerY - (gapY + armLength)), bg);
+							GUIUtils.DrawLine(new Vector2(centerX - 1, centerY + gapY), new Vector2(centerX - 1, centerY + gapY + armLength), bg);
 							return false;
 						}
 						break;
@@ -150,7 +150,7 @@ public class GarlaRenShowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color.r, color.g, color.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color.r, color.g, color.b, CrosshairAlpha(_guiInGame));
 							}
 							// Tool icons are a fixed 44-pixel square centred on the crosshair
 							// position.
@@ -172,7 +172,7 @@ public class GarlaRenShowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color2.r, color2.g, color2.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color2.r, color2.g, color2.b, CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairUpgrade);
 							GUI.color = color2;
@@ -190,7 +190,7 @@ public class GarlaRenShowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color3.r, color3.g, color3.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color3.r, color3.g, color3.b, CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairRepair);
 							GUI.color = color3;
@@ -208,7 +208,7 @@ public class GarlaRenShowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color4.r, color4.g, color4.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color4.r, color4.g, color4.b, CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairPowerSource);
 							GUI.color = color4;
@@ -226,7 +226,7 @@ public class GarlaRenShowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color5.r, color5.g, color5.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color5.r, color5.g, color5.b, CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairRepair);
 							GUI.color = color5;
@@ -244,7 +244,7 @@ public class GarlaRenShowCrosshair
 							}
 							else
 							{
-								GUI.color = new Color(color6.r, color6.g, color6.b, GarlaRenShowCrosshair.CrosshairAlpha(_guiInGame));
+								GUI.color = new Color(color6.r, color6.g, color6.b, CrosshairAlpha(_guiInGame));
 							}
 							GUI.DrawTexture(new Rect(crosshairPos.x - 22f, crosshairPos.y - 22f, 44f, 44f), _guiInGame.CrosshairPowerItem);
 							GUI.color = color6;
