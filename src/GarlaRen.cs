@@ -128,25 +128,21 @@ public class GarlaRen
 
 	private static string SerializeToString(XmlDocument xmlDocument)
 	{
-		string result;
 		using (StringWriter stringWriter = new StringWriter())
 		{
 			using (XmlTextWriter xmlWriter = new XmlTextWriter(stringWriter))
 			{
 				xmlDocument.WriteTo(xmlWriter);
-				result = stringWriter.ToString();
+				return stringWriter.ToString();
 			}
 		}
-
-		return result;
 	}
 
 	public static void SaveVideoOptions()
 	{
 		XmlDocument doc = new XmlDocument();
 
-		XmlDeclaration xmldecl;
-		xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
+		XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
 		doc.InsertBefore(xmldecl, doc.DocumentElement);
 
 		XmlNode root = doc.AppendChild(doc.CreateElement("zalrelin_videooptions"));
